@@ -425,7 +425,7 @@ namespace KontrUhrady
 			if (oSQLSelect1.Status != (object) null)
 			{
 				ShowValuesMessage("Chyba SQLSelect", IVarGet(__Usual.ToObject(oSQLSelect1.Status), "description") + "\n" + "\n" + oSQLSelect1.SQLString);
-				return (object) null;
+				return __Usual._NIL;
 			}
 			return oSQLSelect1;
 		}
