@@ -2,7 +2,6 @@
 // VOWin32APILibrary's MessageBox and the third-party bBrowser grid, handing on to Windows Forms.
 // Win32 MB_ flags and reply ids have the same values as Windows Forms' buttons, icons and
 // DialogResult.
-using System.Drawing;
 using System.Windows.Forms;
 using XSharp;
 
@@ -10,8 +9,10 @@ namespace VOWin32APILibrary
 {
 	public static class Functions
 	{
-		public static int MessageBox(System.IntPtr hWnd, __Psz text, __Psz caption, int type) =>
-			(int) System.Windows.Forms.MessageBox.Show(text.ToString(), caption.ToString(), (MessageBoxButtons) (type & 0xF), (MessageBoxIcon) (type & 0xF0));
+		public static int MessageBox(System.IntPtr hWnd, __Psz text, __Psz caption, int type) => Box(text.ToString(), caption.ToString(), type);
+
+		internal static int Box(string text, string caption, int type) =>
+			(int) System.Windows.Forms.MessageBox.Show(text, caption, (MessageBoxButtons) (type & 0xF), (MessageBoxIcon) (type & 0xF0));
 	}
 }
 
@@ -27,7 +28,7 @@ namespace VO
 		private readonly string _caption, _text;
 		public int Type { get; set; }
 		public TextBox(__Usual owner, __Usual caption, __Usual text) { _caption = caption; _text = text; }
-		public int Show() => (int) MessageBox.Show(_text, _caption, (MessageBoxButtons) (Type & 0xF), (MessageBoxIcon) (Type & 0xF0));
+		public int Show() => VOWin32APILibrary.Functions.Box(_text, _caption, Type);
 	}
 
 	public class Point
@@ -47,7 +48,7 @@ namespace VO
 		}
 
 		public string Caption { get => Text; set => Text = value; }
-		public Point Origin { get => new Point(Left, Top); set => Location = new System.Drawing.Point(value.X, value.Y); }
+		public Point Origin { set => Location = new System.Drawing.Point(value.X, value.Y); }
 		public void SetFocus() => Activate();
 		public void EndDialog() => Close();
 	}

@@ -45,7 +45,7 @@ namespace VO
 
 		public string SQLString { get; }
 		public __Usual Status { get; private set; }
-		public __Usual ErrInfo { get; private set; }
+		public __Usual ErrInfo => Status;
 		private int _pos;
 		public bool BoF => _rows.Count == 0;
 		public bool EoF => _pos >= _rows.Count;
@@ -80,14 +80,11 @@ namespace VO
 					}
 				}
 				Status = __Usual._NIL;
-				ErrInfo = __Usual._NIL;
 				return true;
 			}
 			catch (OdbcException e)
 			{
-				SQLErrorInfo info = new SQLErrorInfo(e);
-				Status = info;
-				ErrInfo = info;
+				Status = new SQLErrorInfo(e);
 				return false;
 			}
 		}
