@@ -270,6 +270,7 @@ namespace KontrUhrady
 			}
 			else if ((bool) oSQLSelect1.EoF)
 			{
+				oSQLSelect1.Close();
 				return 0;
 			}
 			lnPocet = (int) oSQLSelect1.RecCount;
@@ -310,11 +311,12 @@ namespace KontrUhrady
 			}
 			else if ((bool) oSQLSelect1.EoF)
 			{
+				oSQLSelect1.Close();
 				return "";
 			}
-			if (At("as", Lower(pValue)) != 0)
+			if (At(" as ", Lower(pValue)) != 0)
 			{
-				lcAlias = SubStr(pValue, At("as", Lower(pValue)) + 3);
+				lcAlias = SubStr(pValue, At(" as ", Lower(pValue)) + 4);
 				if (oSQLSelect1.FIELDGET(lcAlias) == __Usual._NIL)
 				{
 					oSQLSelect1.Close();
@@ -425,6 +427,7 @@ namespace KontrUhrady
 			if (oSQLSelect1.Status != (object) null)
 			{
 				ShowValuesMessage("Chyba SQLSelect", IVarGet(__Usual.ToObject(oSQLSelect1.Status), "description") + "\n" + "\n" + oSQLSelect1.SQLString);
+				oSQLSelect1.Close();
 				return __Usual._NIL;
 			}
 			return oSQLSelect1;
@@ -446,6 +449,7 @@ namespace KontrUhrady
 			if (oSQLSelect1.Status != (object) null)
 			{
 				Send(oSQLSelect1.ErrInfo, "ShowErrorMsg");
+				oSQLSelect1.Close();
 				oSQLSelect1 = null;
 				return "";
 			}

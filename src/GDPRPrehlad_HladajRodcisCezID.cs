@@ -47,6 +47,7 @@ namespace KontrUhrady
             if (!XSharp.RT.Functions.IsNil(oSQL.Status))
             {
                 XSharp.RT.Functions.Send(oSQL.ErrInfo, "ShowErrorMsg");
+                oSQL.Close();
                 oSQL = null;
                 return 0;
             }
@@ -64,6 +65,7 @@ namespace KontrUhrady
             if (!XSharp.RT.Functions.IsNil(oSQL.Status))
             {
                 XSharp.RT.Functions.Send(oSQL.ErrInfo, "ShowErrorMsg");
+                oSQL.Close();
                 oSQL = null;
                 return 0;
             }
@@ -79,6 +81,7 @@ namespace KontrUhrady
             if (!XSharp.RT.Functions.IsNil(oSQL.Status))
             {
                 XSharp.RT.Functions.Send(oSQL.ErrInfo, "ShowErrorMsg");
+                oSQL.Close();
                 oSQL = null;
                 return 0;
             }
@@ -112,6 +115,7 @@ namespace KontrUhrady
             if (!XSharp.RT.Functions.IsNil(oSQL.Status))
             {
                 XSharp.RT.Functions.Send(oSQL.ErrInfo, "ShowErrorMsg");
+                oSQL.Close();
                 oSQL = null;
                 return 0;
             }
@@ -149,11 +153,14 @@ namespace KontrUhrady
                 oSQL.Close();
                 // najprv skus podla r.c., nie vzdy pads
                 cSQL = "select rodcis from " + psql_popl + ".dbo.evidpopl where replace(rtrim(ltrim(RC)),'/','')='" + cRC_ADR.Replace("'", "''") + "'";
+                // An empty birth number matches no row, so the search goes on by name.
+                cSQL += " and replace(rtrim(ltrim(RC)),'/','')<>''";
                 oSQL = new VO.SQLSelect(SQLO(cSQL), spojenie1);
                 oSQL.Execute();
                 if (!XSharp.RT.Functions.IsNil(oSQL.Status))
                 {
                     XSharp.RT.Functions.Send(oSQL.ErrInfo, "ShowErrorMsg");
+                    oSQL.Close();
                     oSQL = null;
                     return 0;
                 }
@@ -185,6 +192,7 @@ namespace KontrUhrady
                     if (!XSharp.RT.Functions.IsNil(oSQL.Status))
                     {
                         XSharp.RT.Functions.Send(oSQL.ErrInfo, "ShowErrorMsg");
+                        oSQL.Close();
                         oSQL = null;
                         return 0;
                     }

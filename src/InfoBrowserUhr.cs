@@ -43,6 +43,7 @@ namespace KontrUhrady
 			if (!IsNil(oSQL.Status))
 			{
 				Send(oSQL.ErrInfo, "ShowErrorMsg");
+				oSQL.Close();
 				return __Usual._NIL;
 			}
 			while (!oSQL.EoF)

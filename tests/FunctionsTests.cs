@@ -89,6 +89,10 @@ public class FunctionsTests
 		Assert.Equal("ALFA", (string) Functions.SelectValueStringUhr("uct.dbo.paramsam", "upper(hodnota) as velke", "kod='T8A'"));
 		Assert.Equal("beta", (string) Functions.SelectValueStringUhr("uct.dbo.paramsam", "hodnota", "kod like 'T8%'", "hodnota desc"));
 		Assert.Equal("", (string) Functions.SelectValueStringUhr("uct.dbo.paramsam", "hodnota", "kod='T8X'"));
+		Sql("create temp table if not exists t8 (zaslane varchar(10))");
+		Sql("delete from t8");
+		Sql("insert into t8 (zaslane) values (?)", "ano");
+		Assert.Equal("ano", (string) Functions.SelectValueStringUhr("t8", "zaslane"));
 		__Usual zle = __Usual._NIL;
 		Assert.Equal("Chyba SQLSelect", Box(DialogResult.OK, () => zle = Functions.SelectValueStringUhr("uct.dbo.nic", "hodnota"))[0]);
 		Assert.Equal(-1, (int) zle);

@@ -31,11 +31,15 @@ public class GdprTests
 		Adresa(104, 0, "555", "Mária", "Stará", "Skrytá", "5", "811 04");
 		Evidencia(0, 5004, "666", "Mária", "Stará", "Verejná 5", 81104);
 		Sql("insert into uct.kirt (kiri, ubc) values (?, ?)", 312, "Verejná");
+		Evidencia(0, 5006, "", "Iná", "Iná", "Iná 6", 90000);
+		Adresa(105, 0, "", "Jozef", "Kováč", "Nová", "3", "811 05");
+		Evidencia(0, 5005, "", "Jozef", "Kováč", "Nová 3", 81105);
 
 		Assert.Equal(5001, (int) Hladaj(101));
 		Assert.Equal(5002, (int) Hladaj(102));
 		Assert.Equal(5003, (int) Hladaj(103));
 		Assert.Equal(0, (int) Hladaj(104));
+		Assert.Equal(5005, (int) Hladaj(105));
 		Assert.Equal("C", XSharp.RT.Functions.ValType(Hladaj(999)));
 		Assert.Equal("", (string) Hladaj(999));
 
