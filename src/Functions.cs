@@ -344,7 +344,7 @@ namespace KontrUhrady
 				String lcDesc = "";
 				if (oSQLErrorInfo != __Usual._NIL)
 				{
-					if (IsInstanceOf(__Usual.ToObject(oSQLErrorInfo), (string) EvidenceColumns._sqlerrorinfo))
+					if (IsInstanceOf(__Usual.ToObject(oSQLErrorInfo), Symbols._sqlerrorinfo))
 					{
 						VOWin32APILibrary.Functions.MessageBox(IntPtr.Zero, new __Psz(CompilerServices.String2Psz((string) IVarGet(__Usual.ToObject(oSQLErrorInfo), "ErrorMessage"), pszList)), new __Psz(CompilerServices.String2Psz((string) IVarGet(__Usual.ToObject(oSQLErrorInfo), "SQLState"), pszList)), 64);
 					}
@@ -391,13 +391,13 @@ namespace KontrUhrady
 			}
 			if (oQry1.BoF == false)
 			{
-				if (String.Equals(ValType(oQry1.FIELDGET(EvidenceColumns._hodn)), "C"))
+				if (String.Equals(ValType(oQry1.FIELDGET(Symbols._hodn)), "C"))
 				{
-					lcRetVal = oQry1.FIELDGET(EvidenceColumns._hodn);
+					lcRetVal = oQry1.FIELDGET(Symbols._hodn);
 				}
 				else
 				{
-					lcRetVal = Str(oQry1.FIELDGET(EvidenceColumns._hodn));
+					lcRetVal = Str(oQry1.FIELDGET(Symbols._hodn));
 				}
 			}
 			else
@@ -458,7 +458,7 @@ namespace KontrUhrady
 				oSQLSelect1.Close();
 				return "";
 			}
-			lcMenoPopl = AllTrim((string) oSQLSelect1.FIELDGET(EvidenceColumns._hodnota));
+			lcMenoPopl = AllTrim((string) oSQLSelect1.FIELDGET(Symbols._hodnota));
 			// Ak je nastaveny ciselnik, tak prazdnu hodnotu.
 			if (String.Equals(Upper(Left(lcMenoPopl, 6)), "NASTAV"))
 			{

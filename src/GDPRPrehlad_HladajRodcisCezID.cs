@@ -28,7 +28,7 @@ namespace KontrUhrady
             XSharp.__Usual psql_popl = argCount > 3 ? args[3] : XSharp.__Usual._NIL;
             XSharp.__Usual psql_uct = argCount > 4 ? args[4] : XSharp.__Usual._NIL;
             int nRodcis = 0, nRodcisPrech = 0, nRodcisPop = 0;
-            string cDruh, cMeno, cCeladaMeno, cUlica_CisloOr, cMIESTO, cRC_ADR;
+            string cDruh, cMeno, cPriezvisko, cUlica_CisloOr, cMIESTO, cRC_ADR;
             string cSQL, cGDPR;
             VO.SQLSelect oSQL;
 
@@ -139,7 +139,7 @@ namespace KontrUhrady
                 cRC_ADR = XSharp.Core.Functions.AllTrim((string)oSQL.FIELDGET("rodcis"));
                 // The slash is dropped on both sides of the comparison, so 12/34 and 1234 match.
                 cRC_ADR = XSharp.RT.Functions.StrTran(cRC_ADR, "/", "");
-                cCeladaMeno = XSharp.Core.Functions.AllTrim((string)oSQL.FIELDGET("priezvisko"));
+                cPriezvisko = XSharp.Core.Functions.AllTrim((string)oSQL.FIELDGET("priezvisko"));
                 // For kind "P" the first name is left empty, so the name search needs an empty
                 // meno in evidpopl.
                 if (cDruh != "P")
@@ -183,7 +183,7 @@ namespace KontrUhrady
                 {
                     // nic, nenájdený zákazník, skus podla cmeno, cmiesto
                     // MEDZERY Z PODMIENKY, VELMI CASTA CHYBA nabudúce nerobit
-                    cSQL = "select rodcis from " + psql_popl + ".dbo.evidpopl where rtrim(ltrim(priezvisko))='" + cCeladaMeno.Replace("'", "''") + "'";
+                    cSQL = "select rodcis from " + psql_popl + ".dbo.evidpopl where rtrim(ltrim(priezvisko))='" + cPriezvisko.Replace("'", "''") + "'";
                     cSQL += " and rtrim(ltrim(meno))='" + cMeno.Replace("'", "''") + "'";
                     cSQL += " and rtrim(ltrim(ulica))='" + cUlica_CisloOr.Replace("'", "''") + "'";
                     cSQL += " and RTrim(LTrim(Str(psc)))='" + cMIESTO.Replace("'", "''") + "'";

@@ -11,7 +11,8 @@ namespace KontrUhrady
 		public static __Array auDataUhr = new __Array();
 	}
 
-	internal static class EvidenceColumns
+	// Names that the code passes as X# symbols: a class name and column names.
+	internal static class Symbols
 	{
 		internal const string _sqlerrorinfo = "SQLErrorInfo";
 		internal const string _hodn = "hodn";
