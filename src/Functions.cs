@@ -74,13 +74,7 @@ namespace KontrUhrady
 					txt2 = "Chceš pokračovať ?";
 				}
 
-				VO.TextBox textBox1; ;
-				{
-					var
-					ref1 = new TextBox(__Usual._NIL, txt1, txt2);
-					ref1.@Type = 36;
-					textBox1 = ref1;
-				};
+				VO.TextBox textBox1 = new TextBox(__Usual._NIL, txt1, txt2) { Type = 36 };
 
 				if (textBox1.Show() == 6)
 				{
@@ -116,10 +110,7 @@ namespace KontrUhrady
 				{
 					txt2 = "NIL";
 				}
-				if (UsualType(txt1) == (uint) __UsualType.String)
-				{
-				}
-				else
+				if (UsualType(txt1) != (uint) __UsualType.String)
 				{
 					if (UsualType(txt1) == (uint) __UsualType.Float || UsualType(txt1) == (uint) __UsualType.Long)
 					{
@@ -134,10 +125,7 @@ namespace KontrUhrady
 						txt1 = @"[?]" + txt1;
 					}
 				}
-				if (UsualType(txt2) == (uint) __UsualType.String)
-				{
-				}
-				else
+				if (UsualType(txt2) != (uint) __UsualType.String)
 				{
 					if (UsualType(txt2) == (uint) __UsualType.Float || UsualType(txt2) == (uint) __UsualType.Long)
 					{
@@ -153,13 +141,7 @@ namespace KontrUhrady
 					}
 				}
 
-				VO.TextBox textBox1; ;
-				{
-					var
-					ref1 = new TextBox(__Usual._NIL, txt1, txt2);
-					ref1.@Type = 32;
-					textBox1 = ref1;
-				};
+				VO.TextBox textBox1 = new TextBox(__Usual._NIL, txt1, txt2) { Type = 32 };
 				textBox1.Show();
 			}
 			finally
@@ -190,10 +172,7 @@ namespace KontrUhrady
 				{
 					txt2 = "NIL";
 				}
-				if (UsualType(txt1) == (uint) __UsualType.String)
-				{
-				}
-				else
+				if (UsualType(txt1) != (uint) __UsualType.String)
 				{
 					if (UsualType(txt1) == (uint) __UsualType.Float || UsualType(txt1) == (uint) __UsualType.Long)
 					{
@@ -208,10 +187,7 @@ namespace KontrUhrady
 						txt1 = @"[?]" + txt1;
 					}
 				}
-				if (UsualType(txt2) == (uint) __UsualType.String)
-				{
-				}
-				else
+				if (UsualType(txt2) != (uint) __UsualType.String)
 				{
 					if (UsualType(txt2) == (uint) __UsualType.Float || UsualType(txt2) == (uint) __UsualType.Long)
 					{
@@ -227,13 +203,7 @@ namespace KontrUhrady
 					}
 				}
 
-				VO.TextBox textBox1; ;
-				{
-					var
-					ref1 = new TextBox(__Usual._NIL, txt1, txt2);
-					ref1.@Type = 32;
-					textBox1 = ref1;
-				};
+				VO.TextBox textBox1 = new TextBox(__Usual._NIL, txt1, txt2) { Type = 32 };
 				textBox1.Show();
 			}
 			finally
@@ -370,7 +340,7 @@ namespace KontrUhrady
 			var stlpec = args.Length >= 2 ? args[1] : __Usual._NIL;
 			var podmienka = args.Length >= 3 ? args[2] : __Usual._NIL;
 
-			VO.SQLSelect oQry1; ;
+			VO.SQLSelect oQry1;
 
 			String lcStmt;
 			String lcRetVal = "";
@@ -473,15 +443,11 @@ namespace KontrUhrady
 		[ClipperCallingConvention(new string[] { })]
 		public static __Usual InfoBrowserUhrEndwindow(params __Usual[] args)
 		{
-			if (oInfoBrowserUhr == null)
-			{
-			}
-			else
+			if (oInfoBrowserUhr != null)
 			{
 				Send(oInfoBrowserUhr, "EndDialog");
 			}
-			__Usual ret = __Usual._NIL;
-			return ret;
+			return __Usual._NIL;
 		}
 
 
