@@ -238,12 +238,12 @@ namespace KontrUhrady
 			{
 				return 0;
 			}
-			else if ((bool) oSQLSelect1.EoF)
+			else if (oSQLSelect1.EoF)
 			{
 				oSQLSelect1.Close();
 				return 0;
 			}
-			lnPocet = (int) oSQLSelect1.RecCount;
+			lnPocet = oSQLSelect1.RecCount;
 			oSQLSelect1.Close();
 			oSQLSelect1 = null;
 			return lnPocet;
@@ -279,7 +279,7 @@ namespace KontrUhrady
 			{
 				return -1;
 			}
-			else if ((bool) oSQLSelect1.EoF)
+			else if (oSQLSelect1.EoF)
 			{
 				oSQLSelect1.Close();
 				return "";
@@ -316,12 +316,12 @@ namespace KontrUhrady
 				{
 					if (IsInstanceOf(__Usual.ToObject(oSQLErrorInfo), Symbols._sqlerrorinfo))
 					{
-						VOWin32APILibrary.Functions.MessageBox(IntPtr.Zero, new __Psz(CompilerServices.String2Psz((string) IVarGet(__Usual.ToObject(oSQLErrorInfo), "ErrorMessage"), pszList)), new __Psz(CompilerServices.String2Psz((string) IVarGet(__Usual.ToObject(oSQLErrorInfo), "SQLState"), pszList)), 64);
+						VOWin32APILibrary.Functions.MessageBox(IntPtr.Zero, new __Psz(CompilerServices.String2Psz(IVarGet(__Usual.ToObject(oSQLErrorInfo), "ErrorMessage"), pszList)), new __Psz(CompilerServices.String2Psz(IVarGet(__Usual.ToObject(oSQLErrorInfo), "SQLState"), pszList)), 64);
 					}
 					else
 					{
 						lcDesc = "Subsys: " + AsString(IVarGet(__Usual.ToObject(oSQLErrorInfo), "Subsystem")) + " MethodSelf: " + AsString(IVarGet(__Usual.ToObject(oSQLErrorInfo), "MethodSelf")) + @" FuncSym: " + AsString(IVarGet(__Usual.ToObject(oSQLErrorInfo), "FuncSym")) + " CallFuncSym: " + AsString(IVarGet(__Usual.ToObject(oSQLErrorInfo), "CallFuncSym"));
-						VOWin32APILibrary.Functions.MessageBox(IntPtr.Zero, new __Psz(CompilerServices.String2Psz(lcDesc, pszList)), new __Psz(CompilerServices.String2Psz((string) IVarGet(__Usual.ToObject(oSQLErrorInfo), "Description"), pszList)), 64);
+						VOWin32APILibrary.Functions.MessageBox(IntPtr.Zero, new __Psz(CompilerServices.String2Psz(lcDesc, pszList)), new __Psz(CompilerServices.String2Psz(IVarGet(__Usual.ToObject(oSQLErrorInfo), "Description"), pszList)), 64);
 					}
 				}
 				return __Usual._NIL;
@@ -423,12 +423,12 @@ namespace KontrUhrady
 				oSQLSelect1 = null;
 				return "";
 			}
-			else if ((bool) oSQLSelect1.BoF && (bool) oSQLSelect1.EoF)
+			else if (oSQLSelect1.BoF && oSQLSelect1.EoF)
 			{
 				oSQLSelect1.Close();
 				return "";
 			}
-			lcMenoPopl = AllTrim((string) oSQLSelect1.FIELDGET(Symbols._hodnota));
+			lcMenoPopl = AllTrim(oSQLSelect1.FIELDGET(Symbols._hodnota));
 			// Ak je nastaveny ciselnik, tak prazdnu hodnotu.
 			if (String.Equals(Upper(Left(lcMenoPopl, 6)), "NASTAV"))
 			{

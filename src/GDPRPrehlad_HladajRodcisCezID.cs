@@ -52,9 +52,9 @@ namespace KontrUhrady
                 return 0;
             }
             // BoF and EoF both true means an empty result, and only the first row is ever read.
-            if (!((bool)oSQL.BoF && (bool)oSQL.EoF))
+            if (!(oSQL.BoF && oSQL.EoF))
             {
-                cGDPR = (string)oSQL.FIELDGET("hodnota");
+                cGDPR = oSQL.FIELDGET("hodnota");
             }
             oSQL.Close();
 
@@ -69,7 +69,7 @@ namespace KontrUhrady
                 oSQL = null;
                 return 0;
             }
-            if (!((bool)oSQL.BoF && (bool)oSQL.EoF))
+            if (!(oSQL.BoF && oSQL.EoF))
             {
                 nRodcisPrech = (int)oSQL.FIELDGET("dap_rodcis");
             }
@@ -85,7 +85,7 @@ namespace KontrUhrady
                 oSQL = null;
                 return 0;
             }
-            if (!((bool)oSQL.BoF && (bool)oSQL.EoF))
+            if (!(oSQL.BoF && oSQL.EoF))
             {
                 nRodcisPop = (int)oSQL.FIELDGET("rodcis");
             }
@@ -120,7 +120,7 @@ namespace KontrUhrady
                 return 0;
             }
             // A missing address row returns a string, not a number.
-            if ((bool)oSQL.BoF && (bool)oSQL.EoF)
+            if (oSQL.BoF && oSQL.EoF)
             {
                 oSQL.Close();
                 // nic, nenájdený zákazník
@@ -128,23 +128,23 @@ namespace KontrUhrady
             }
             else
             {
-                cDruh = XSharp.Core.Functions.AllTrim((string)oSQL.FIELDGET("druh"));
+                cDruh = XSharp.Core.Functions.AllTrim(oSQL.FIELDGET("druh"));
                 // Street and number are joined with one space, so Hlavna and 12 give "Hlavna 12",
                 // which must equal the trimmed evidpopl.ulica.
-                cUlica_CisloOr = XSharp.Core.Functions.AllTrim((string)oSQL.FIELDGET("ulica_bc")) + " " + XSharp.Core.Functions.AllTrim((string)oSQL.FIELDGET("cislo_or"));
-                cMIESTO = XSharp.Core.Functions.AllTrim((string)oSQL.FIELDGET("psc"));
+                cUlica_CisloOr = XSharp.Core.Functions.AllTrim(oSQL.FIELDGET("ulica_bc")) + " " + XSharp.Core.Functions.AllTrim(oSQL.FIELDGET("cislo_or"));
+                cMIESTO = XSharp.Core.Functions.AllTrim(oSQL.FIELDGET("psc"));
                 // Spaces are removed so "811 01" becomes "81101", which is compared with the
                 // trimmed Str(psc) below.
                 cMIESTO = XSharp.RT.Functions.StrTran(cMIESTO, " ", "");
-                cRC_ADR = XSharp.Core.Functions.AllTrim((string)oSQL.FIELDGET("rodcis"));
+                cRC_ADR = XSharp.Core.Functions.AllTrim(oSQL.FIELDGET("rodcis"));
                 // The slash is dropped on both sides of the comparison, so 12/34 and 1234 match.
                 cRC_ADR = XSharp.RT.Functions.StrTran(cRC_ADR, "/", "");
-                cPriezvisko = XSharp.Core.Functions.AllTrim((string)oSQL.FIELDGET("priezvisko"));
+                cPriezvisko = XSharp.Core.Functions.AllTrim(oSQL.FIELDGET("priezvisko"));
                 // For kind "P" the first name is left empty, so the name search needs an empty
                 // meno in evidpopl.
                 if (cDruh != "P")
                 {
-                    cMeno = XSharp.Core.Functions.AllTrim((string)oSQL.FIELDGET("meno"));
+                    cMeno = XSharp.Core.Functions.AllTrim(oSQL.FIELDGET("meno"));
                 }
                 else
                 {
@@ -164,7 +164,7 @@ namespace KontrUhrady
                     oSQL = null;
                     return 0;
                 }
-                if ((bool)oSQL.BoF && (bool)oSQL.EoF)
+                if (oSQL.BoF && oSQL.EoF)
                 {
                     oSQL.Close();
                 }
@@ -196,7 +196,7 @@ namespace KontrUhrady
                         oSQL = null;
                         return 0;
                     }
-                    if ((bool)oSQL.BoF && (bool)oSQL.EoF)
+                    if (oSQL.BoF && oSQL.EoF)
                     {
                         oSQL.Close();
                     }

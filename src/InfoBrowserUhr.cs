@@ -50,7 +50,7 @@ namespace KontrUhrady
 			{
 				__Array aRiadok = new __Array { oSQL.FIELDGET("datum"), oSQL.FIELDGET("suma"), oSQL.FIELDGET("ks"), oSQL.FIELDGET("doklad") };
 				Functions.auDataUhr.Add(aRiadok);
-				oDCbBrowser1.Rows.Add(aRiadok.Select(x => (object) AsString(x)).ToArray());
+				oDCbBrowser1.Rows.Add(aRiadok.Select(x => AsString(x)).ToArray());
 				oSQL.Skip();
 			}
 			oSQL.Close();
